@@ -43,9 +43,9 @@ class App
     }
 
     /// <summary>
-    /// Holds the button down along the path, one drawn frame a point; releases it when asked.
+    /// Holds the button down along the path, one drawn frame a point.
     /// </summary>
-    public void Drag(Point[] path, bool release = true)
+    public void Drag(Point[] path)
     {
         emoti.onMouseDown(form, At(path[0].X, path[0].Y));
         foreach (Point p in path)
@@ -54,11 +54,15 @@ class App
             Scene.setFrameIndex(++frame);
             emoti.draw();
         }
-        if (release)
-        {
-            emoti.onMouseUp(form, At(path[path.Length - 1].X, path[path.Length - 1].Y));
-            emoti.MainLoop();
-        }
+    }
+
+    /// <summary>
+    /// Releases the button, then the step in which the scene it chose takes over.
+    /// </summary>
+    public void Release()
+    {
+        emoti.onMouseUp(form, At(emoti.cursorX, emoti.cursorY));
+        emoti.MainLoop();
     }
 
     public Bitmap Screen()

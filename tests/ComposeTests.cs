@@ -45,6 +45,7 @@ public class ComposeTests
         App app = new App();
         app.Click(400, 300);
         app.Drag(App.Zigzag(20));
+        app.Release();
         app.Click(400, 150);
         TracePoints points = App.Points(App.Zigzag(20));
         RhythmGen rgen = new RhythmGen();

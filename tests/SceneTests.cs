@@ -49,11 +49,11 @@ public class SceneTests
         app.Click(startButton.X, startButton.Y);
         Point[] path = App.Zigzag(20);
 
-        app.Drag(path, false);
+        app.Drag(path);
         Bitmap screen = app.Screen();
         Assert.NotEqual(screen.GetPixel(700, 100), screen.GetPixel(path[8].X, path[8].Y));
 
-        app.Drag(new[] { path[15] });
+        app.Release();
         Assert.IsType<DesignSongScene>(app.Scene);
         Assert.True(app.emoti.getSongCharacter().tempo > 0);
         Assert.True(app.emoti.getSongCharacter().generations >= 1);
@@ -66,6 +66,7 @@ public class SceneTests
         app.Click(startButton.X, startButton.Y);
 
         app.Drag(new[] { new Point(300, 300), new Point(300, 300) });
+        app.Release();
         Assert.IsType<GeneralMessageScene>(app.Scene);
 
         app.Click(400, 450);
@@ -78,6 +79,7 @@ public class SceneTests
         App app = new App();
         app.Click(startButton.X, startButton.Y);
         app.Drag(App.Zigzag(10));
+        app.Release();
         int slowTempo = app.emoti.getSongCharacter().tempo;
 
         new DesignSongScene(App.Points(App.Zigzag(30)), app.emoti);
