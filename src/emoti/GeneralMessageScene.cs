@@ -38,6 +38,7 @@ namespace emoti
 			// Bitmapインスタンスを破棄
 			buffer.Dispose();
 			bmp_bg.Dispose();
+			bmp_msg.Dispose();
 		}
 		
 		public override void draw(Graphics g)

@@ -26,6 +26,7 @@ namespace emoti
         private SongCharacter sc;
         private ProgressBar pg;
 
+        private static GCHandle soundHandle;
         private bool constDone = false;
         private int sceneFrameIndex = 0;
 
@@ -111,7 +112,8 @@ namespace emoti
                         byte[] data = result.WriteToMemory();
 
                         // The byte array is passed for async playback before the file is written,
-                        // so sound starts right away.
+                        // so sound starts right away. It stays pinned while the sound plays on.
+                        soundHandle = GCHandle.Alloc(data, GCHandleType.Pinned);
                         PlaySound(data, 0, SND_ASYNC | SND_MEMORY);
                         result.WriteToFile(fsaveDlg.FileName);
                     }
@@ -172,6 +174,7 @@ namespace emoti
                 Font msgFont = new Font("Courier New", 20);
                 Brush fontBrush = new SolidBrush(Color.FromArgb(0, 0, 255));
                 bg.DrawString(msg.Substring(i, 1), msgFont, fontBrush, msgx, 250);
+                msgFont.Dispose(); fontBrush.Dispose();
 
             }
 
@@ -183,6 +186,7 @@ namespace emoti
                 Font msgFont = new Font("Courier New", 20);
                 Brush fontBrush = new SolidBrush(Color.FromArgb(0, 0, 255));
                 bg.DrawString(msg.Substring(i, 1), msgFont, fontBrush, msgx, 280);
+                msgFont.Dispose(); fontBrush.Dispose();
 
             }
         }

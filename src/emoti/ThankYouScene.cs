@@ -61,11 +61,12 @@ namespace emoti
                 int msgx = (800 - stringWidth * msg.Length) / 2 + i * stringWidth;
                 Font msgFont = new Font("Courier New", 20);
                 // Each letter's transparency cycles with a period of 20 frames, shifted by its
-                // index, which makes a wave run across the text. When frameIndex is below i the
-                // value is negative, and FromArgb rejects it.
-                int alpha = ((frameIndex - i) % 20 )* 10;
+                // index, which makes a wave run across the text. The 20 added keeps the value from
+                // going negative in the first frames, as the message is shorter than 20 letters.
+                int alpha = ((frameIndex + 20 - i) % 20 )* 10;
                 Brush fontBrush = new SolidBrush(Color.FromArgb(alpha, 0, 0, 255));
                 bg.DrawString(msg.Substring(i, 1), msgFont, fontBrush, msgx, 250);
+                msgFont.Dispose(); fontBrush.Dispose();
 
             }
 		}

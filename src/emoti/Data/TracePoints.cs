@@ -70,7 +70,7 @@ namespace emoti.Data{
 
         /// <summary>
         /// Each point is nudged along the line from every other point, scaled by level. Points
-        /// closer than 4 px to another are removed afterwards.
+        /// closer than 4 px to another are removed afterwards, down to the two that a speed needs.
         /// </summary>
         public void proceed(double level)
         {
@@ -127,7 +127,7 @@ namespace emoti.Data{
 			}
 			if(delList!=null && delList.Count >0){
             	foreach(TracePoint t in delList){
-               		points.Remove(t);
+               		if(points.Count > 2) points.Remove(t);
             	}
 			}
         }
@@ -237,6 +237,7 @@ namespace emoti.Data{
 					p.StartCap = System.Drawing.Drawing2D.LineCap.Round;
 					p.EndCap = System.Drawing.Drawing2D.LineCap.Round;
 					g.DrawLine(p,points[i].toPoint(),points[i+1].toPoint());
+					p.Dispose();
 
 				}
 			}
@@ -272,16 +273,19 @@ namespace emoti.Data{
 			TracePoints ret = new TracePoints();
 			
 			StreamReader reader = new StreamReader(path);
-			while(reader.Peek()>-1){
-				String str = reader.ReadLine();
-				// Blank lines are skipped. Each other line must be "tick,x,y" in the same layout
-				// that ToString writes.
-				if(str.Length>0){
-					TracePoint p = new TracePoint(str);
-					ret.addPoint(p);
+			try{
+				while(reader.Peek()>-1){
+					String str = reader.ReadLine();
+					// Blank lines are skipped. Each other line must be "tick,x,y" in the same layout
+					// that ToString writes.
+					if(str.Length>0){
+						TracePoint p = new TracePoint(str);
+						ret.addPoint(p);
+					}
 				}
+			}finally{
+				reader.Close();
 			}
-			reader.Close();
 			return ret;
 		}
 
@@ -353,8 +357,9 @@ namespace emoti.Data{
         }
         public double getAvrSpeed()
         {
-            // This divides by the point count, not the segment count. With no points it gives NaN.
-            return getMoveDistance() / getLength();
+            // The distance is spread over the segments between the points. With one point it gives
+            // NaN.
+            return getMoveDistance() / (getLength() - 1);
         }
 
         private test.Data.Oscillator srcWaveToOscil(double[] srcWave)
@@ -430,11 +435,13 @@ namespace emoti.Data{
             {
                 if (Math.Abs(getSpeedY(i)) > max) max = Math.Abs(getSpeedY(i));
             }
+            if(max==0){
+                max = 1;
+            }
 
             for (int i = 1; i < getLength(); i++)
             {
-                // The max is computed but not applied here, unlike getSpeedXOscil.
-                shifted[i - 1] = getSpeedY(i);
+                shifted[i - 1] = getSpeedY(i)/max;
             }
             return srcWaveToOscil(shifted);
         }
@@ -448,10 +455,13 @@ namespace emoti.Data{
             {
                 if (Math.Abs(getSpeedX(i)) > max) max = Math.Abs(getSpeedX(i));
             }
+            // A stroke that never moves in X gives all zeros.
+            if(max==0){
+                max = 1;
+            }
 
             for (int i = 1; i < getLength(); i++)
             {
-                // If the stroke never moves in X, max is 0 and this gives NaN.
                 shifted[i - 1] = getSpeedX(i)/max;
             }
             return srcWaveToOscil(shifted);

@@ -106,7 +106,9 @@ namespace emoti.Gui
         public void draw(Graphics g)
         {
             // Baseline at y = 400, the zero level for the series plots.
-            g.DrawLine(new Pen(Color.FromArgb(128, 0, 0, 255)), offSetX, 400, offSetX + viewWidth, 400);
+            Pen basePen = new Pen(Color.FromArgb(128, 0, 0, 255));
+            g.DrawLine(basePen, offSetX, 400, offSetX + viewWidth, 400);
+            basePen.Dispose();
 
             Pen p = new Pen(Color.FromArgb(128, 0, 0, 255), 3);
             p.StartCap = System.Drawing.Drawing2D.LineCap.Round;
@@ -126,6 +128,7 @@ namespace emoti.Gui
             {
                 g.DrawLine(p, viewPoints[i], viewPoints[(i + 1) % src.getLength()]);
             }
+            p.Dispose();
         }
     }
 }

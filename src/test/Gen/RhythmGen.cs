@@ -99,7 +99,8 @@ namespace test.Gen
             double BEAT = 0.3925f;
 
             // The peak is kept across generations, so later generations are scaled against the
-            // loudest earlier step. An all-zero first pattern divides by zero.
+            // loudest earlier step. An all-zero pattern, from a stroke with no vertical movement,
+            // stays silent.
             double topVolume = 0;
 
             double samplePosition = 0;
@@ -115,6 +116,10 @@ namespace test.Gen
                     {
                         topVolume = volume[j];
                     }
+                }
+                if (topVolume == 0)
+                {
+                    topVolume = 1;
                 }
                 for (int j = 0; j < 16; j++)
                 {
@@ -180,6 +185,10 @@ namespace test.Gen
                     {
                         topVolume = volume[j];
                     }
+                }
+                if (topVolume == 0)
+                {
+                    topVolume = 1;
                 }
                 for (int j = 0; j < 16; j++)
                 {

@@ -97,13 +97,18 @@ namespace test.Sound
 			fs.Read(wavFile, 0, wavFile.Length);
 			fs.Close();
 
-			// This treats everything after byte 36 as 16-bit samples, so the data chunk's own
-			// 8-byte header is read in as audio too.
-			double[] ret = new double[(int)((wavFile.Length-36)*0.5)];
-			for (int i = 0; i < wavFile.Length-36; i += 2)
+			// The chunks after the 12-byte RIFF header are skipped up to the data chunk, whose
+			// 16-bit samples follow its own 8-byte header. A chunk of odd size has a pad byte.
+			int offset = 12;
+			while (Encoding.ASCII.GetString(wavFile, offset, 4) != "data")
+			{
+				offset += 8 + ((BitConverter.ToInt32(wavFile, offset + 4) + 1) & ~1);
+			}
+			double[] ret = new double[BitConverter.ToInt32(wavFile, offset + 4) / 2];
+			for (int i = 0; i < ret.Length * 2; i += 2)
 			{
 				// Each 16-bit sample is scaled into [-1, 1) by dividing by 32768.
-				ret[i/2] = BitConverter.ToInt16(wavFile, i + 36)/32768.0;
+				ret[i/2] = BitConverter.ToInt16(wavFile, i + offset + 8)/32768.0;
 			}
 			return ret;
 		}
@@ -178,35 +183,45 @@ namespace test.Sound
             // channels * bytes per sample * length.
             dataChunk.setSize(dataSize);
             double max = 0;
-            // Only monoData is read here, so the samples must already be in the mono buffer.
+            // A stereo frame is written as its left sample, then its right one.
+            double[][] waves = (channels == 1) ? new double[][] { monoData } : new double[][] { stereoDataL, stereoDataR };
             for (int i = 0; i < length; i++)
             {
-                double d = Math.Abs(monoData[i]);
-                if (d > max)
+                foreach (double[] wave in waves)
                 {
-                    max = d;
+                    double d = Math.Abs(wave[i]);
+                    if (d > max)
+                    {
+                        max = d;
+                    }
                 }
+            }
+            // The peak normalises the samples to [-1, 1]. An all-zero wave stays silent.
+            if (max == 0)
+            {
+                max = 1;
             }
             for (int i = 0; i < length; i++)
             {
-                // The peak normalises the samples to [-1, 1]. If every sample is zero, max is 0
-                // and the division gives NaN.
-                monoData[i] = monoData[i] / (max);
-                if (monoData[i] < -1)
+                foreach (double[] wave in waves)
                 {
-                    monoData[i] = -1;
-                }
-                if (sampleBit == 8)
-                {
-                    // 8-bit WAV samples are unsigned with silence at 128, so -1..1 maps to 1..255.
-                    byte data = (byte)(monoData[i] * 127 + 128);
-                    dataChunk.writeData(data);
-                }
-                else
-                {
-                    // 16-bit samples are signed, so -1..1 maps to -32767..32767.
-                    short data = (short)(monoData[i] * short.MaxValue);
-                    dataChunk.writeDataInt16(data);
+                    wave[i] = wave[i] / (max);
+                    if (wave[i] < -1)
+                    {
+                        wave[i] = -1;
+                    }
+                    if (sampleBit == 8)
+                    {
+                        // 8-bit WAV samples are unsigned with silence at 128, so -1..1 maps to 1..255.
+                        byte data = (byte)(wave[i] * 127 + 128);
+                        dataChunk.writeData(data);
+                    }
+                    else
+                    {
+                        // 16-bit samples are signed, so -1..1 maps to -32767..32767.
+                        short data = (short)(wave[i] * short.MaxValue);
+                        dataChunk.writeDataInt16(data);
+                    }
                 }
             }
 
