@@ -64,39 +64,39 @@ namespace emoti.Gui
                         break;
                     case 2:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = 400 - (int)src.getSpeed(i);
+                        points[i].Y = offSetY - (int)src.getSpeed(i);
                         break;
                     case 3:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = 400 - (int)src.getAcceleration(i);
+                        points[i].Y = offSetY - (int)src.getAcceleration(i);
                         break;
                     case 4:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = (int)(400 - src.getSpeedY(i));
+                        points[i].Y = offSetY - src.getSpeedY(i);
                         break;
                     case 5:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = (int)(400 - src.getAccelerationY(i));
+                        points[i].Y = offSetY - src.getAccelerationY(i);
                         break;
                     case 6:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = (int)(400 - src.getSpeedX(i));
+                        points[i].Y = offSetY - src.getSpeedX(i);
                         break;
                     case 7:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = (int)(400 - src.getAccelerationX(i));
+                        points[i].Y = offSetY - src.getAccelerationX(i);
                         break;
                     case 8:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = 400 - (int)src.getAngle(i);
+                        points[i].Y = offSetY - (int)src.getAngle(i);
                         break;
                     case 9:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = 400 - (int)src.getSpeedAngle(i);
+                        points[i].Y = offSetY - (int)src.getSpeedAngle(i);
                         break;
                     case 10:
                         points[i].X = (int)(offSetX + eachX * i);
-                        points[i].Y = 400 - (int)src.getAccelerationAngle(i);
+                        points[i].Y = offSetY - (int)src.getAccelerationAngle(i);
                         break;
                 }
                 
@@ -105,9 +105,9 @@ namespace emoti.Gui
 
         public void draw(Graphics g)
         {
-            // Baseline at y = 400, the zero level for the series plots.
+            // Baseline at offSetY, the zero level for the series plots.
             Pen basePen = new Pen(Color.FromArgb(128, 0, 0, 255));
-            g.DrawLine(basePen, offSetX, 400, offSetX + viewWidth, 400);
+            g.DrawLine(basePen, offSetX, offSetY, offSetX + viewWidth, offSetY);
             basePen.Dispose();
 
             Pen p = new Pen(Color.FromArgb(128, 0, 0, 255), 3);
