@@ -13,7 +13,7 @@ namespace emoti{
 
 		private AbstractScene scene;
 		private AbstractScene nextScene;
-		private Data.SongCharacter songCharater;
+		private Data.SongCharacter songCharacter;
 		public int cursorX = 0;
 		public int cursorY = 0;
 
@@ -89,10 +89,10 @@ namespace emoti{
 		}
 
 		public Data.SongCharacter getSongCharacter(){
-			return songCharater;
+			return songCharacter;
 		}
 		public void setSongCharacter(Data.SongCharacter sc){
-			songCharater = sc;
+			songCharacter = sc;
 		}
 		private void processOneStep(){
 			// The swap happens here at the start of a step rather than in changeScene, so the old
