@@ -67,11 +67,11 @@ namespace test.Data
         public void sort()
         {
             events = eventList.ToArray();
-            injectionSort();
+            insertionSort();
         }
 
         // 挿入ソート
-        void injectionSort()
+        void insertionSort()
         {
             // Insertion sort: adjacent items swap only when strictly out of order, so events with
             // the same timing keep the order they were added in.
