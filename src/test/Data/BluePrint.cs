@@ -34,9 +34,9 @@ namespace test.Data
 		public double getRhythm(){
 			return rhythm;
 		}
-        public double getQuarterPerSecond(){
-            // This is seconds per quarter note: 120 BPM gives 0.5.
-            return 60.0f / (double)tempo;
+        public double getSecondsPerQuarter(){
+            // 120 BPM gives 0.5.
+            return 60.0 / tempo;
         }
 		public int getRhythmGenerationProcessRange(){
 			return (int)(rhythm*3);

@@ -133,11 +133,11 @@ namespace test.Gen
                 for (int j = 0; j < bluePrint.getShosetu() * 16; j++)
                 {
                     // The 16-step pattern repeats across every bar. A step lasts 11025 ×
-                    // quarterPerSecond samples, so the timings assume 11025 steps per such unit.
-                    tl.addEvent(new ChangeVolume((int)(samplePosition + j * 11025 * bluePrint.getQuarterPerSecond()), volume[j % 16]));
+                    // secondsPerQuarter samples, so the timings assume 11025 steps per such unit.
+                    tl.addEvent(new ChangeVolume((int)(samplePosition + j * 11025 * bluePrint.getSecondsPerQuarter()), volume[j % 16]));
                 }
 
-                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getQuarterPerSecond();
+                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getSecondsPerQuarter();
 
                 // Moves the trace on, so the next generation reads a later part of the drawing.
                 for (int k = 0; k < bluePrint.getRhythmGenerationProcessRange(); k++)
@@ -207,10 +207,10 @@ namespace test.Gen
                 for (int j = 0; j < bluePrint.getShosetu() * 16; j++)
                 {
                     // The volume here is 0 or 1; NoteOn with 0 restarts the note silently.
-                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getQuarterPerSecond()), isNote[j % 16]));
+                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getSecondsPerQuarter()), isNote[j % 16]));
                 }
 
-                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getQuarterPerSecond();
+                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getSecondsPerQuarter();
 
                 for (int k = 0; k < bluePrint.getRhythmGenerationProcessRange(); k++)
                 {
@@ -251,10 +251,10 @@ namespace test.Gen
 
                 for (int j = 0; j < bluePrint.getShosetu() * 16; j++)
                 {
-                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getQuarterPerSecond()), volume[j % 16]));
+                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getSecondsPerQuarter()), volume[j % 16]));
                 }
 
-                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getQuarterPerSecond();
+                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getSecondsPerQuarter();
 
                 for (int k = 0; k < bluePrint.getRhythmGenerationProcessRange(); k++)
                 {
@@ -280,10 +280,10 @@ namespace test.Gen
                 // 0.75.
                 for (int j = 0; j < bluePrint.getShosetu() * 16; j+=16)
                 {
-                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getQuarterPerSecond()), 0.75));
+                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getSecondsPerQuarter()), 0.75));
                 }
 
-                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getQuarterPerSecond();
+                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getSecondsPerQuarter();
             }
 
             return new TrackPart(instrument, tl);
@@ -321,10 +321,10 @@ namespace test.Gen
 
                 for (int j = 0; j < bluePrint.getShosetu() * 16; j++)
                 {
-                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getQuarterPerSecond()), volume[j % 16]));
+                    tl.addEvent(new NoteOn((int)(samplePosition + j * 11025 * bluePrint.getSecondsPerQuarter()), volume[j % 16]));
                 }
 
-                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getQuarterPerSecond();
+                samplePosition += bluePrint.getShosetu() * 16 * 11025 * bluePrint.getSecondsPerQuarter();
 
                 for (int k = 0; k < bluePrint.getRhythmGenerationProcessRange(); k++)
                 {
