@@ -371,13 +371,8 @@ namespace emoti.Data{
 			int count = (int)(getLength()*0.5);
             test.Data.Oscillator tarOsc = new test.Data.Oscillator(count);
             tarOsc.setAN(0, a0);
-            double[] an = new double[count];
-            double[] bn = new double[count];
             for (int i = 1; i < count; i++)
             {
-                an[i] = fm.getAN(i);
-                bn[i] = fm.getBN(i);
-
                 tarOsc.setAN(i, fm.getAN(i));
                 tarOsc.setBN(i, fm.getBN(i));
             }
@@ -487,13 +482,8 @@ namespace emoti.Data{
 			int count = (int)(getLength()*0.5);
             test.Data.Oscillator tarOsc = new test.Data.Oscillator(count);
             tarOsc.setAN(0, a0);
-            double[] an = new double[count];
-            double[] bn = new double[count];
             for (int i = 1; i < count; i++)
             {
-                an[i] = fm.getAN(i);
-                bn[i] = fm.getBN(i);
-
                 tarOsc.setAN(i, fm.getAN(i));
                 tarOsc.setBN(i, fm.getBN(i));
             }

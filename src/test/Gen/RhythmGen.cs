@@ -231,9 +231,7 @@ namespace test.Gen
 
             double BEAT = 0.3925f;
 
-            double topVolume = 0;
-
-            double samplePosition = 00;
+            double samplePosition = 0;
 
             for (int i = 0; i < bluePrint.getGenerations(); i++)
             {
@@ -300,9 +298,7 @@ namespace test.Gen
 
             double BEAT = 0.3925f;
 
-            double topVolume = 0;
-
-            double samplePosition = 00;
+            double samplePosition = 0;
 
             for (int i = 0; i < bluePrint.getGenerations(); i++)
             {

@@ -39,11 +39,8 @@ namespace test.Util
             // A fresh Random made in quick succession can repeat its seed, so calls close together
             // may pick the same file.
             Random r = new Random();
-            string f, x;
-            f = tList[r.Next(tList.Length)];
-            x = tList[r.Next(tList.Length)];
 
-            return x;
+            return tList[r.Next(tList.Length)];
         }
     }
 }
